@@ -16,6 +16,7 @@ using QuavaNex.VisualStudio.CATWSDialog;
 using QuavaNex.VisualStudio.CATWSInterop;
 using QuavaNex.VisualStudio.Common.Package.Views;
 using QuavaNex.VisualStudio.CATWSViewBase;
+using QUAVANEX.GalriRex.Properties;
 
 using Renci.SshNet;
 

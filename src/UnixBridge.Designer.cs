@@ -1,4 +1,4 @@
-namespace QUAVANEX.GalriRex {
+namespace QUAVANEX.GalriRex.Properties {
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "14.0.0.0")]
     internal sealed partial class UnixBridge : global::System.Configuration.ApplicationSettingsBase {
