@@ -246,15 +246,15 @@ namespace QUAVANEX.GalriRex
 
 		/// <summary>
 		/// indicate to each producer an unix execution.
-		/// Do it once for a workspace to washout current date and time.
-		/// 
+		/// Do it once for a workspace to washout current date and time: the transfer cache is
+		/// dropped, so the next update sends every file.
 		/// </summary>
 		public static void ResetTimeStamp()
 		{
 			string wsPath = CatToolServices.Instance.CurrentWorkspacePath;
 			if (string.IsNullOrEmpty(wsPath))
 				return;
-			wsPath = Path.Combine(wsPath, "toolsdata", "Unix", "TimeStamp.dat");
+			wsPath = Path.Combine(wsPath, "toolsdata", "Unix", "Transfered.dat2");
 			try
 			{
 				if (File.Exists(wsPath))

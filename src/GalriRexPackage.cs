@@ -310,9 +310,8 @@ namespace QUAVANEX.GalriRex
                 parentList = winbr.sentList;
                 if (parentList != null)
                 {
-                    // The "Sent:" header is written only when every file went through; on a
-                    // partial send the names follow the earlier summary text directly.
-                    if (parentList.Count == writableList.Count)
+                    // The "Sent:" header is written whenever names of sent files follow it.
+                    if (parentList.Count > 0)
                         commandItem.Summary = "Sent:\r\n";
                     foreach (PathObject poitem in parentList)
                         commandItem.Summary += poitem.filePath + "\r\n";
@@ -525,8 +524,8 @@ namespace QUAVANEX.GalriRex
             BridgeProperties dlg = new BridgeProperties(UnixBridgeWsSaveModel.Instance);
             if (dlg.ShowDialog() == false)
                 return;
-            // A changed remote path resets the time stamp, so the next update sends everything to
-            // the new location.
+            // A changed remote path drops the transfer cache, so the next update sends everything
+            // to the new location.
             if (dlg.PathChanged)
                 BrabeTecTools.ResetTimeStamp();
             if (dlg.PreqChanged)

@@ -131,10 +131,13 @@ namespace QUAVANEX.GalriRex
                         // The path is quoted for the shell: each ' becomes '\'' so names with
                         // spaces or quotes reach rm whole.
                         SshCommand lReturn = client.CreateCommand("rm '" + UnixFilePath.Replace("'", "'\\''") + "'");
-                        // Execute does not throw when rm fails, so a file that was not removed is
-                        // still added to sentList.
+                        // Execute does not throw when rm fails, so only a zero exit status puts the
+                        // file in sentList; otherwise rm's error text is reported.
                         lReturn.Execute();
-                        sentList.Add(fileName);
+                        if (lReturn.ExitStatus == 0)
+                            sentList.Add(fileName);
+                        else
+                            errorList += lReturn.Error;
                     }
                     catch (SftpPermissionDeniedException sftpEx)
                     {
