@@ -295,16 +295,15 @@ namespace QUAVANEX.GalriRex
 		/// <returns></returns>
 		private static string ConvertUnixEscapeSequence(string line)
 		{
-			// "[K" becomes a line break; the other codes are removed. The escape character itself
-			// is not removed, and the "[0"-style prefixes are stripped before the colour codes are
-			// matched.
+			// "[K" becomes a line break; the attribute and colour codes are removed whole, with
+			// their closing "m". The escape character itself is not removed.
 			line = line.Replace("[K", "\r\n");
-			line = line.Replace("[0", ""); 
-			line = line.Replace("[1", "");
-			line = line.Replace("[4", "");
-			line = line.Replace("[5", "");
-			line = line.Replace("[7", "");
-			line = line.Replace("[8", "");
+			line = line.Replace("[0m", ""); 
+			line = line.Replace("[1m", "");
+			line = line.Replace("[4m", "");
+			line = line.Replace("[5m", "");
+			line = line.Replace("[7m", "");
+			line = line.Replace("[8m", "");
 			line = line.Replace("[30m", "");
 			line = line.Replace("[31m", "");
 			line = line.Replace("[32m", "");
