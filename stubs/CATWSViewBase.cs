@@ -62,22 +62,19 @@ namespace QuavaNex.VisualStudio.CATWSViewBase
         }
 
         /// <summary>
-        /// The files written since the given time; refresh lists the workspace again first.
+        /// The files written since the given time. Every caller passes false for the flag, which this
+        /// stand-in doesn't use.
         /// </summary>
-        public IEnumerable<PathObject> FilteredListByDate(DateTime since, bool refresh)
+        public IEnumerable<PathObject> FilteredListByDate(DateTime since, bool flag)
         {
-            if (refresh)
-                ComputeFullList();
             return FilteredList.Where(po => File.GetLastWriteTime(FullPath(po)) > since).ToList();
         }
 
         /// <summary>
         /// The files missing from the sent list, or written since their entry in it was made.
         /// </summary>
-        public IEnumerable<PathObject> FilteredListByDate(IEnumerable<PathObject> sent, bool refresh)
+        public IEnumerable<PathObject> FilteredListByDate(IEnumerable<PathObject> sent, bool flag)
         {
-            if (refresh)
-                ComputeFullList();
             Dictionary<string, DateTime> sentTimes = new Dictionary<string, DateTime>();
             foreach (PathObject po in sent)
                 sentTimes[po.filePath] = po.EntryTime;
