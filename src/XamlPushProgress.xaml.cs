@@ -59,7 +59,10 @@ namespace QUAVANEX.GalriRex
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Runs on the UI thread once the work ends, whether it succeeded or threw.
+            // Runs on the UI thread once the work ends, whether it succeeded or threw; an error
+            // that stopped the work is shown before the window closes.
+            if (e.Error != null)
+                MessageBox.Show(e.Error.Message);
             Window.GetWindow(this).Close();
         }
 
