@@ -25,17 +25,20 @@ namespace QUAVANEX.GalriRex
         }
 
 		/// <summary>
-		/// Overwrites UnixCmds.xml in the user settings folder; serialization errors are swallowed,
-		/// leaving a possibly truncated file.
+		/// Overwrites UnixCmds.xml in the user settings folder; the list is serialized in memory
+		/// first, so a serialization error, which is swallowed, leaves the previous file whole.
 		/// </summary>
 		public static void SaveFavorites(List<Favorite> Favorites)
 		{
 			string path = QuavaNex.VisualStudio.CATSCMBase.CatToolServices.UserSettingsPath("UnixCmds.xml");
-			StreamWriter myWriter = new StreamWriter(path);
+			MemoryStream myStream = new MemoryStream();
+			StreamWriter myWriter = new StreamWriter(myStream);
 			try
 			{
 				XmlSerializer mySerializer = new XmlSerializer(typeof(List<Favorite>));
 				mySerializer.Serialize(myWriter, Favorites);
+				myWriter.Flush();
+				File.WriteAllBytes(path, myStream.ToArray());
 			}
 			catch (Exception)
 			{
