@@ -87,24 +87,24 @@ namespace QUAVANEX.GalriRex
             if (null != mcs)
             {
                 // Create the command for the menu item.
-                CommandID menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, 257);
+                CommandID menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, (int)PkgCmdIDList.cmdidInitCompileOnUnix);
 
                 MenuCommand menuItem = new MenuCommand(EditWsBridgeProperties, menuCommandID);
                 mcs.AddCommand(menuItem);
 
-                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, 258);
+                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, (int)PkgCmdIDList.cmdidUpdateWsOnUnix);
                 menuItem = new MenuCommand(UpdateWorkspace2, menuCommandID);
                 mcs.AddCommand(menuItem);
 
-                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, 256);
+                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, (int)PkgCmdIDList.cmdidCompileOnUnix);
                 menuItem = new MenuCommand(BuildWorkspace, menuCommandID);
                 mcs.AddCommand(menuItem);
 
-                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, 259);
+                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, (int)PkgCmdIDList.cmdidRTVOnUnix);
                 menuItem = new MenuCommand(UpdateRTV, menuCommandID);
                 mcs.AddCommand(menuItem);
 
-                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, 260);
+                menuCommandID = new CommandID(GuidList.guidGalriRexCmdSet, (int)PkgCmdIDList.cmdidExecuteOnUnix);
                 menuItem = new MenuCommand(ExecuteOnUnix, menuCommandID);
                 mcs.AddCommand(menuItem);
 
