@@ -128,37 +128,37 @@ namespace QUAVANEX.GalriRex
 		/// </summary>
 		public static void CreateDirectoryRecursively(SftpClient client, string path)
 		{
-			string current3 = "";
+			string current = "";
 			if (path[0] == '/')
 				path = path.Substring(1);
 			while (!string.IsNullOrEmpty(path))
 			{
 				int p = path.IndexOf('/');
-				current3 += '/';
+				current += '/';
 				if (p >= 0)
 				{
-					current3 += path.Substring(0, p);
+					current += path.Substring(0, p);
 					path = path.Substring(p + 1);
 				}
 				else
 				{
-					current3 += path;
+					current += path;
 					path = "";
 				}
 				try
 				{
-					if (!client.Exists(current3))
-						client.CreateDirectory(current3);
+					if (!client.Exists(current))
+						client.CreateDirectory(current);
 					else
 					{
-						SftpFileAttributes attr = client.GetAttributes(current3);
+						SftpFileAttributes attr = client.GetAttributes(current);
 						if (!attr.IsDirectory)
 							throw new Exception("not directory");
 					}
 				}
 				catch (Renci.SshNet.Common.SftpPathNotFoundException)
 				{
-					client.CreateDirectory(current3);
+					client.CreateDirectory(current);
 				}
 			}
 		}
@@ -186,7 +186,7 @@ namespace QUAVANEX.GalriRex
 				// Both readers leave the SSH streams open (last argument true) and detect encoding
 				// from a byte order mark, defaulting to UTF-8.
 				StreamReader reader = new StreamReader(cmd.OutputStream, System.Text.Encoding.UTF8, true, 1024, true);
-				StreamReader reader2 = new StreamReader(cmd.ExtendedOutputStream, System.Text.Encoding.UTF8, true, 1024, true);
+				StreamReader errorReader = new StreamReader(cmd.ExtendedOutputStream, System.Text.Encoding.UTF8, true, 1024, true);
 				string line = "";
 				// Standard output and error are read alternately while the command runs. DoEvents
 				// keeps the IDE responsive because this loop runs on the calling thread.
@@ -200,7 +200,7 @@ namespace QUAVANEX.GalriRex
         				idCmd.Summary += line;
                         System.Windows.Forms.Application.DoEvents();
 					}
-					line = reader2.ReadLine();
+					line = errorReader.ReadLine();
 					if (!string.IsNullOrEmpty(line))
 					{
 						line = ConvertUnixEscapeSequence(line);
@@ -218,7 +218,7 @@ namespace QUAVANEX.GalriRex
                     idCmd.Summary += line;
                     System.Windows.Forms.Application.DoEvents();
                 }
-				line = reader2.ReadToEnd();
+				line = errorReader.ReadToEnd();
 				if (!string.IsNullOrEmpty(line))
 				{
 					line = ConvertUnixEscapeSequence(line);

@@ -375,11 +375,11 @@ namespace QUAVANEX.GalriRex
 
             if (storeList != null)
             {
-                var rempals = from x in storeList
+                var distinctList = from x in storeList
                               group x by x.filePath into grp
                               select grp.First();
 
-                if (rempals != null)
+                if (distinctList != null)
                 {
                     // Store the list of transferred files
                     String idFilePath = Path.Combine(CatToolServices.Instance.CurrentWorkspacePath, "toolsdata",
@@ -392,14 +392,14 @@ namespace QUAVANEX.GalriRex
                     try
                     {
                         var ser = new System.Runtime.Serialization.DataContractSerializer(typeof(PathObjectList));
-                        ser.WriteObject(fs, new PathObjectList { PathList = new List<PathObject>(rempals) });
+                        ser.WriteObject(fs, new PathObjectList { PathList = new List<PathObject>(distinctList) });
                     }
                     catch (Exception) { }
                     fs.Close();
                 }
-                // rempals is a deferred query and never null; an empty result means neither sends
+                // distinctList is a deferred query and never null; an empty result means neither sends
                 // nor cached entries exist, which is the only case that shows this message.
-                if (rempals == null || rempals.Count() == 0)
+                if (distinctList == null || distinctList.Count() == 0)
                     System.Windows.Forms.MessageBox.Show("Nothing to update", "Unix Bridge", System.Windows.Forms.MessageBoxButtons.OK,
                     System.Windows.Forms.MessageBoxIcon.Information);
             }
@@ -496,8 +496,8 @@ namespace QUAVANEX.GalriRex
                 try
                 {
                     istream = new StreamReader(idFilePath);
-                    var ser2 = new System.Runtime.Serialization.DataContractSerializer(typeof(PathObjectList));
-                    PathObjectList pl = (PathObjectList)ser2.ReadObject(istream.BaseStream);
+                    var ser = new System.Runtime.Serialization.DataContractSerializer(typeof(PathObjectList));
+                    PathObjectList pl = (PathObjectList)ser.ReadObject(istream.BaseStream);
                     if (pl != null)
                         childList = pl.PathList;
 
