@@ -18,8 +18,7 @@ namespace QUAVANEX.GalriRex
         {
             get
             {
-                BridgeOptionControl lControl = new BridgeOptionControl();
-                return lControl;
+                return new BridgeOptionControl();
             }
         }
     }
