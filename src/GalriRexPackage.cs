@@ -376,8 +376,8 @@ namespace QUAVANEX.GalriRex
             if (storeList != null)
             {
                 var distinctList = from x in storeList
-                              group x by x.filePath into grp
-                              select grp.First();
+                                   group x by x.filePath into grp
+                                   select grp.First();
 
                 if (distinctList != null)
                 {
@@ -397,8 +397,8 @@ namespace QUAVANEX.GalriRex
                     catch (Exception) { }
                     fs.Close();
                 }
-                // distinctList is a deferred query and never null; an empty result means neither sends
-                // nor cached entries exist, which is the only case that shows this message.
+                // distinctList is a deferred query and never null; an empty result means neither
+                // sends nor cached entries exist, which is the only case that shows this message.
                 if (distinctList == null || distinctList.Count() == 0)
                     System.Windows.Forms.MessageBox.Show("Nothing to update", "Unix Bridge", System.Windows.Forms.MessageBoxButtons.OK,
                     System.Windows.Forms.MessageBoxIcon.Information);
